@@ -47,10 +47,12 @@ class Tests
 		{
 			int n = Application.OpenForms.Count;
 			Form f = n > 0 ? Application.OpenForms[n - 1] : null;
-			if (f is BonjourDownloadBox && f.Visible && clicked < 2)
+			if (!(f is BonjourDownloadBox))
+			{
+				if (f != null) f.Close();
+			}
+			else if (f.Visible && clicked < 2)
 				((Button)f.Controls[++clicked]).PerformClick();
-			else if (f != null && !(f is BonjourDownloadBox))
-				f.Close();
 		};
 		string log = Path.GetTempFileName(), dir = Path.GetTempFileName(), setup = dir + "/BonjourPSSetup.exe";
 		Environment.SetEnvironmentVariable("REGSVR32_LOG", log);
