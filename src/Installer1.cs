@@ -41,19 +41,20 @@ namespace CustomActionWin
             BonjourDownloadBox bdbxDownload = new BonjourDownloadBox(GetInstallPath());
             // Blocks Commit until the user closes the dialog.
             bdbxDownload.ShowDialog();
+            bdbxDownload.Dispose();
 		}
 
 		void RegCom()
 		{
 			// Process.Start does not wait, so the three registrations run side by side and their
 			// exit codes are never checked; /s keeps regsvr32 from showing its own message boxes.
-			System.Diagnostics.Process.Start("regsvr32.exe",string.Format("/s \"{0}\\3rd Party\\encoder_aac.dll\"",GetInstallPath()));
-			System.Diagnostics.Process.Start("regsvr32.exe",string.Format("/s \"{0}\\IpCamSource.dll\"",GetInstallPath()));
+			System.Diagnostics.Process.Start("regsvr32.exe",string.Format("/s \"{0}\\3rd Party\\encoder_aac.dll\"",GetInstallPath())).Dispose();
+			System.Diagnostics.Process.Start("regsvr32.exe",string.Format("/s \"{0}\\IpCamSource.dll\"",GetInstallPath())).Dispose();
 
 			string strSystemDir=Environment.GetFolderPath(Environment.SpecialFolder.System);
 			// Unlike the other two, this component is registered from the Windows system folder,
 			// not from the install folder.
-			System.Diagnostics.Process.Start("regsvr32.exe",string.Format("/s \"{0}\\{1}\"",strSystemDir,"Mp4Splitter.ax"));
+			System.Diagnostics.Process.Start("regsvr32.exe",string.Format("/s \"{0}\\{1}\"",strSystemDir,"Mp4Splitter.ax")).Dispose();
 		}
 
 		private string GetInstallPath()
@@ -76,8 +77,14 @@ namespace CustomActionWin
                 return;
             }
 
-            rk.SetValue("Path", path);
-            rk.Close();
+            try
+            {
+                rk.SetValue("Path", path);
+            }
+            finally
+            {
+                rk.Close();
+            }
         }
 
         /// <summary> 
